@@ -84,10 +84,14 @@ namespace DorriRo.Dal
         /// </summary>
         /// <param name="ip">客户端IP</param>
         /// <param name="UserID">用户ID</param>
-        /// <returns>始终返回false</returns>
+        /// <returns>服务器更新成功返回true</returns>
         public bool UpdateUserLogin(string ip, string UserID)
         {
-            return false;
+            string cmd = "UpdateLastLogin";
+            string url = String.Format("http://{0}:{1}/api/Authenticate/", SysConsts.LoginServerIP, SysConsts.LoginServerPort) + cmd;
+            var param = new JObject(new JProperty("UserID", UserID),
+                                      new JProperty("ClientIP", ip));
+            return PostJsonAndHeader(url, param.ToString()) == "true";
         }
 
         public List<UserInfo> GetAllUser()

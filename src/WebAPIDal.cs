@@ -36,7 +36,8 @@ namespace DorriRo.Dal
         /// <summary>
         /// 获取令牌
         /// </summary>
-        public void GetToken(bool Refresh)
+        /// <returns>Web平台令牌（同时写入UserCache.WebToken）</returns>
+        public string GetToken(bool Refresh)
         {
             ServerInfo serverInfo = DorriRo.DataCache.ServerInfoCache.GetServerInfo((ushort)PlatFormType.Web);
             string AccessTokenData = string.Empty;
@@ -74,7 +75,7 @@ namespace DorriRo.Dal
             {
                 UserCache.WebToken = "";
             }
-
+            return UserCache.WebToken;
         }
 
         private string _boundary = "----WebKitFormBoundary7MA4YWxkTrZu0gW";
@@ -189,7 +190,7 @@ namespace DorriRo.Dal
                 string responseStr = PostMultipartFormData(url, parameters, headers);
                 JObject jObject = JObject.Parse(responseStr);//解析数据
                 JToken jtoken = jObject.SelectToken("$..nosensitiveUrl");
-                return "";
+                return jtoken == null ? "" : jtoken.ToString();
             }
             catch (Exception)
             {
@@ -293,7 +294,7 @@ namespace DorriRo.Dal
 
         public DorriRo.Model.SpeechRecognition.AnalyzeResult GetAnalyseResult(string msg)
         {
-            string url = string.Format("http://{0}:{1}/analyse/analyseText", "10.200.152.52", "8091");
+            string url = string.Format("http://{0}:{1}/analyse/analyseText", SysConsts.AnalyseServerIP, SysConsts.AnalyseServerPort);
             Dictionary<string, string> headers = new Dictionary<string, string>();
             try
             {

@@ -1,0 +1,13 @@
+namespace DorriRo.Model.SpeechRecognition
+{
+    /// <summary>
+    /// 镜头ID
+    /// </summary>
+    public class channelIDList
+    {
+        /// <summary>
+        /// 镜头ID
+        /// </summary>
+        public int id { get; set; }
+    }
+}
