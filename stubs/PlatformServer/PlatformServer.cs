@@ -89,14 +89,12 @@ namespace DorriRo.Stubs
                 try
                 {
                     Handle(ctx);
+                    ctx.Response.Close();
                 }
                 catch (Exception ex)
                 {
-                    Reply(ctx, 500, ex.Message);
-                }
-                finally
-                {
-                    ctx.Response.Close();
+                    Console.WriteLine("请求处理失败：" + ex.Message);
+                    ctx.Response.Abort();
                 }
             }
         }
