@@ -60,8 +60,8 @@ namespace DorriRo.Stubs
         /// <summary>
         /// 返回新ID、返回变更行数的动作（其余增删改返回true/false）
         /// </summary>
-        private const string IdResults = " AddGroupTurn AddMarker ";
-        private const string CountResults = " UpdateGroupTurn UpdateGroupTurnUserList DelGroupTurn AddChanGroup DelChanGroup UpdateMarker DelMarker ";
+        private const string IdResults = "AddGroupTurn AddMarker";
+        private const string CountResults = "UpdateGroupTurn UpdateGroupTurnUserList DelGroupTurn AddChanGroup DelChanGroup UpdateMarker DelMarker";
 
         /// <summary>
         /// 信封接口：{success, result, statusCode, message}
@@ -160,7 +160,7 @@ namespace DorriRo.Stubs
         /// </summary>
         private JToken Generic(string action, JToken req)
         {
-            string set = Sets.Where(s => (" " + s.Value + " ").Contains(" " + action + " ")).Select(s => s.Key).FirstOrDefault();
+            string set = Sets.Where(s => Named(s.Value, action)).Select(s => s.Key).FirstOrDefault();
             if (set == null)
             {
                 throw new KeyNotFoundException("未知接口：" + action);
@@ -171,7 +171,7 @@ namespace DorriRo.Stubs
             if (action.StartsWith("Add") || action.StartsWith("Insert"))
             {
                 JArray added = new JArray((req as JArray ?? new JArray(req)).Select(r => Add(set, (JObject)r.DeepClone())));
-                return action.StartsWith("Insert") ? added : IdResults.Contains(" " + action + " ") ? added.Last["ID"] : Changed(action, added.Count);
+                return action.StartsWith("Insert") ? added : Named(IdResults, action) ? added.Last["ID"] : Changed(action, added.Count);
             }
             if (action.StartsWith("Modify") || action.StartsWith("Update"))
             {
@@ -220,7 +220,15 @@ namespace DorriRo.Stubs
 
         private static JToken Changed(string action, int count)
         {
-            return CountResults.Contains(" " + action + " ") ? (JToken)count : count > 0;
+            return Named(CountResults, action) ? (JToken)count : count > 0;
+        }
+
+        /// <summary>
+        /// 以空格分隔的动作名中是否有此动作
+        /// </summary>
+        private static bool Named(string names, string action)
+        {
+            return names.Split(' ').Contains(action);
         }
 
         /// <summary>

@@ -108,6 +108,7 @@ namespace DorriRo.Stubs
             {
                 body = reader.ReadToEnd();
             }
+            string[] segments = path.Split('/');
             Match search = Regex.Match(path, "^/structured/digital/search/(face|human|nonmotor|vehicle)ListByPage$");
             if (path == "/api-auth/oauth/token" || path == "/api/api-auth/oauth/token")
             {
@@ -129,9 +130,9 @@ namespace DorriRo.Stubs
                 }
                 Reply(ctx, 200, search.Success ? Search(search.Groups[1].Value, (JObject)Parse(body)) : SendMessage(req.QueryString));
             }
-            else if (path.StartsWith("/api/") && path.Split('/').Length == 4)
+            else if (path.StartsWith("/api/") && segments.Length == 4)
             {
-                Reply(ctx, 200, Envelope(path.Split('/')[2], path.Split('/')[3], req.Headers["Authorization"], Parse(body)));
+                Reply(ctx, 200, Envelope(segments[2], segments[3], req.Headers["Authorization"], Parse(body)));
             }
             else if (path == "/xsweb/schedultask/getChannoPictureInfo")
             {
