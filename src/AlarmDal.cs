@@ -74,6 +74,7 @@ namespace DorriRo.Dal
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(alarm);
                 var res = PostJsonAndHeader(url, data).ToString() == "true";
+                lstAlarmType = null;
                 return res;
             }
             catch (Exception)
@@ -95,6 +96,7 @@ namespace DorriRo.Dal
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(alarm);
                 var res = PostJsonAndHeader(url, data).ToString() == "true";
+                lstAlarmType = null;
                 return res;
             }
             catch (Exception)
@@ -166,6 +168,7 @@ namespace DorriRo.Dal
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(alarm);
                 var res = PostJsonAndHeader(url, data).ToString() == "true";
+                lstAlarmType = null;
                 return res;
             }
             catch (Exception)

@@ -658,7 +658,7 @@ namespace DorriRo.Dal
                 string serviceUrl = "UpdatePresetInfo";
                 string url = ServiceUrl + serviceUrl;
 
-                PresetInfo item = JsonConvert.DeserializeObject<PresetInfo>(PostJsonAndHeader(url, presetInfo.ID.ToString()));
+                PresetInfo item = JsonConvert.DeserializeObject<PresetInfo>(PostJsonAndHeader(url, JsonConvert.SerializeObject(presetInfo)));
                 return item;
             }
             catch (Exception ex)

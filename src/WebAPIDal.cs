@@ -247,6 +247,7 @@ namespace DorriRo.Dal
         /// </summary>
         public byte[] GetImageFromResponse(string url, string cookie = null)
         {
+            int tries = 0;
             while (true)
             {
                 try
@@ -283,7 +284,7 @@ namespace DorriRo.Dal
                 }
                 catch (WebException ex)
                 {
-                    if (ex.Message == "基础连接已经关闭: 发送时发生错误。")
+                    if (ex.Message == "基础连接已经关闭: 发送时发生错误。" && ++tries < 3)
                     {
                         continue;
                     }

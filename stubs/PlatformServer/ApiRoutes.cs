@@ -145,7 +145,9 @@ namespace DorriRo.Stubs
                 case "SearchMarker":
                     return new JArray(Rows("ChannelMarker").Where(m => Text(m["Name"]).Contains(Text(req))));
                 case "UpdatePresetInfo":
-                    return ById("PresetInfo", req) ?? throw new KeyNotFoundException("预置位不存在：" + req);
+                    JToken preset = ById("PresetInfo", req["ID"]) ?? throw new KeyNotFoundException("预置位不存在：" + req["ID"]);
+                    preset.Replace(req.DeepClone());
+                    return req;
                 case "MediaList":
                     DateTime start = DateTime.Parse(Text(req["StartTime"]));
                     DateTime end = DateTime.Parse(Text(req["EndTime"]));

@@ -25,8 +25,8 @@ namespace DorriRo.Dal.Tests
         public void AlarmTypes_AddModifyDeletePageAndKeptList()
         {
             var all = dal.GetAlarmTypes();
-            Assert.True(dal.AddAlarmType(new AlarmType { Name = "越界" }));
             Assert.Same(all, dal.GetAlarmTypes());
+            Assert.True(dal.AddAlarmType(new AlarmType { Name = "越界" }));
             int id = LastID("AlarmType");
             Assert.True(dal.ModifyAlarmType(new AlarmType { ID = id, Name = "越界侦测" }));
             var page = dal.GetAlarmTypes(2, 3);

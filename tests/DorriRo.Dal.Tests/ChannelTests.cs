@@ -112,7 +112,8 @@ namespace DorriRo.Dal.Tests
             var inserted = dal.InsertPresetInfo(new List<PresetInfo> { new PresetInfo { ChanID = 1, Name = "入口" }, new PresetInfo { ChanID = 1, Name = "出口" } });
             Assert.Equal(new[] { "入口", "出口" }, dal.GetPresetInfo("1").Select(p => p.Name));
             Assert.Equal(dal.GetPresetInfo("1").Select(p => p.ID), inserted.Select(p => p.ID));
-            Assert.Equal("出口", dal.UpdatePresetInfo(new PresetInfo { ID = inserted[1].ID }).Name);
+            Assert.Equal("侧门", dal.UpdatePresetInfo(new PresetInfo { ID = inserted[1].ID, ChanID = 1, Name = "侧门" }).Name);
+            Assert.Equal(new[] { "入口", "侧门" }, dal.GetPresetInfo("1").Select(p => p.Name));
             Assert.True(dal.DeletePresetInfo(inserted.Select(p => p.ID).ToList()));
             Assert.Empty(dal.GetPresetInfo("1"));
             Assert.False(dal.DeletePresetInfo(new List<int> { 999 }));
