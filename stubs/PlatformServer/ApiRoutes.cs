@@ -39,7 +39,7 @@ namespace DorriRo.Stubs
             { "HighBuilding", "GetHighBuildingsList" },
             { "ChannelInfoTagDict", "GetChannelInfoTagDictsList" },
             { "ChannelMarker", "GetChannelMarkersByChanID AddMarker UpdateMarker DelMarker" },
-            { "PresetInfo", "GetPresetInfo InsertPresetInfo DeletePresetInfo" },
+            { "PresetInfo", "GetPresetInfo InsertPresetInfo UpdatePresetInfo DeletePresetInfo" },
             { "GunBallCameraMapping", "GetGunBallMapping" }
         };
 
@@ -145,9 +145,7 @@ namespace DorriRo.Stubs
                 case "SearchMarker":
                     return new JArray(Rows("ChannelMarker").Where(m => Text(m["Name"]).Contains(Text(req))));
                 case "UpdatePresetInfo":
-                    JToken preset = ById("PresetInfo", req["ID"]) ?? throw new KeyNotFoundException("预置位不存在：" + req["ID"]);
-                    preset.Replace(req.DeepClone());
-                    return req;
+                    return (bool)Generic(action, req) ? req : throw new KeyNotFoundException("预置位不存在：" + req["ID"]);
                 case "MediaList":
                     DateTime start = DateTime.Parse(Text(req["StartTime"]));
                     DateTime end = DateTime.Parse(Text(req["EndTime"]));
