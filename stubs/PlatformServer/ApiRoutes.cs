@@ -86,6 +86,11 @@ namespace DorriRo.Stubs
             {
                 return Answer(false, null, 401, ex.Message);
             }
+            catch (Exception ex)
+            {
+                Console.WriteLine("请求处理失败：" + ex.Message);
+                return Answer(false, null, 500, ex.Message);
+            }
         }
 
         private static JObject Answer(bool success, JToken result, int statusCode, string message)

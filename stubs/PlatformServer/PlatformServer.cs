@@ -94,7 +94,15 @@ namespace DorriRo.Stubs
                 catch (Exception ex)
                 {
                     Console.WriteLine("请求处理失败：" + ex.Message);
-                    ctx.Response.Abort();
+                    try
+                    {
+                        Reply(ctx, 500, ex.Message);
+                        ctx.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                        ctx.Response.Abort();
+                    }
                 }
             }
         }
