@@ -120,8 +120,7 @@ namespace DorriRo.Dal
                 var parms = new JObject();
                 parms.Add("StartIndex", startIndex);
                 parms.Add("EndIndex", endIndex);
-                var param = parms;
-                string res = PostJsonAndHeader(url, param.ToString());
+                string res = PostJsonAndHeader(url, parms.ToString());
                 var result = JsonConvert.DeserializeObject<Paging<AlarmType>>(res);
                 return result;
             }
@@ -234,8 +233,7 @@ namespace DorriRo.Dal
                 JObject parms = new JObject();
                 parms.Add("StartIndex", startIndex);
                 parms.Add("EndIndex", endIndex);
-                var param = parms;
-                string res = PostJsonAndHeader(url, param.ToString());
+                string res = PostJsonAndHeader(url, parms.ToString());
                 var result = JsonConvert.DeserializeObject<Paging<AlarmAction>>(res);
                 return result;
             }
@@ -347,8 +345,7 @@ namespace DorriRo.Dal
                 parms.Add("EquipmentType", type);
                 parms.Add("StartIndex", startIndex);
                 parms.Add("EndIndex", endIndex);
-                var param = parms;
-                string res = PostJsonAndHeader(url, param.ToString());
+                string res = PostJsonAndHeader(url, parms.ToString());
                 var result = JsonConvert.DeserializeObject<Paging<EquipmentInfo>>(res);
                 return result;
             }
@@ -434,8 +431,7 @@ namespace DorriRo.Dal
                 var parms = new JObject();
                 parms.Add("StartIndex", startIndex);
                 parms.Add("EndIndex", endIndex);
-                var param = parms;
-                string res = PostJsonAndHeader(url, param.ToString());
+                string res = PostJsonAndHeader(url, parms.ToString());
                 var result = JsonConvert.DeserializeObject<Paging<AlarmStrategy>>(res);
                 return result;
             }
@@ -585,8 +581,7 @@ namespace DorriRo.Dal
                 var parms = new JObject();
                 parms.Add("StartIndex", startIndex);
                 parms.Add("EndIndex", endIndex);
-                var param = parms;
-                string res = PostJsonAndHeader(url, param.ToString());
+                string res = PostJsonAndHeader(url, parms.ToString());
                 var result = JsonConvert.DeserializeObject<Paging<AlarmScheme>>(res);
                 return result;
             }
@@ -738,8 +733,7 @@ namespace DorriRo.Dal
                 var parms = new JObject();
                 parms.Add("StartIndex", startIndex);
                 parms.Add("EndIndex", endIndex);
-                var param = parms;
-                string res = PostJsonAndHeader(url, param.ToString());
+                string res = PostJsonAndHeader(url, parms.ToString());
                 var result = JsonConvert.DeserializeObject<Paging<StepTemplate>>(res);
                 return result;
             }

@@ -608,8 +608,6 @@ namespace DorriRo.Dal
             {
                 string serviceUrl = "SearchMarker";
                 string url = ServiceUrl + serviceUrl;
-                JObject jsonObj = new JObject();
-                jsonObj.Add("", searchtext);
                 string json = JsonConvert.SerializeObject(searchtext);
                 List<ChannelMarker> cmrs = JsonConvert.DeserializeObject<List<ChannelMarker>>(PostJsonAndHeader(url, json));
                 return cmrs;

@@ -44,9 +44,7 @@ namespace DorriRo.Dal
                 Console.WriteLine("继续获取下一页");
                 pageIndex++;
                 //生成查询条件
-                Int64 iStart = 0;
                 DateTime localTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0));
-                iStart = (Int64)((TimeSpan)(DateTime.Now - localTime)).TotalSeconds;
                 Model.Record.FaceItemInfo faceItem = new Model.Record.FaceItemInfo()
                 {
                     beginTime = (long)((TimeSpan)(DateTime.Now.AddHours(-1) - localTime)).TotalSeconds,
@@ -170,13 +168,12 @@ namespace DorriRo.Dal
         {
             string res = string.Empty;
 
-            string token = WebAPIDal.Instance.GetToken(false);
+            WebAPIDal.Instance.GetToken(false);
 
             Model.Record.KafkaRecordSearchParam recordSearch = new Model.Record.KafkaRecordSearchParam();
             recordSearch.pageIndex = PageIndex;
             recordSearch.pageSize = pageSize;
             recordSearch.queryParams = data;
-            string param = Newtonsoft.Json.JsonConvert.SerializeObject(recordSearch);
             string url = string.Format(_searchUrl + "faceListByPage", _ip, _port);
 
             HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
@@ -203,12 +200,11 @@ namespace DorriRo.Dal
         private string GethumanListByPage(Model.Record.HumanItemInfo data, int pageSize = 10, int PageIndex = 0)
         {
             string res = string.Empty;
-            string token = WebAPIDal.Instance.GetToken(false);
+            WebAPIDal.Instance.GetToken(false);
             Model.Record.KafkaRecordSearchParam recordSearch = new Model.Record.KafkaRecordSearchParam();
             recordSearch.pageIndex = PageIndex;
             recordSearch.pageSize = pageSize;
             recordSearch.queryParams = data;
-            string param = Newtonsoft.Json.JsonConvert.SerializeObject(recordSearch);
             string url = string.Format(_searchUrl + "humanListByPage", _ip, _port);
 
             HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
@@ -234,12 +230,11 @@ namespace DorriRo.Dal
         private string GetnonmotorListByPage(Model.Record.NonmotorItemInfo data, int pageSize = 10, int PageIndex = 0)
         {
             string res = string.Empty;
-            string token = WebAPIDal.Instance.GetToken(false);
+            WebAPIDal.Instance.GetToken(false);
             Model.Record.KafkaRecordSearchParam recordSearch = new Model.Record.KafkaRecordSearchParam();
             recordSearch.pageIndex = PageIndex;
             recordSearch.pageSize = pageSize;
             recordSearch.queryParams = data;
-            string param = Newtonsoft.Json.JsonConvert.SerializeObject(recordSearch);
             string url = string.Format(_searchUrl + "nonmotorListByPage", _ip, _port);
 
             HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
@@ -266,7 +261,7 @@ namespace DorriRo.Dal
         private string GetvehicleListByPage(Model.Record.VehicleItemInfo data, int pageSize = 10, int PageIndex = 0)
         {
             string res = string.Empty;
-            string token = WebAPIDal.Instance.GetToken(false);
+            WebAPIDal.Instance.GetToken(false);
             Model.Record.KafkaRecordSearchParam recordSearch = new Model.Record.KafkaRecordSearchParam();
             recordSearch.pageIndex = PageIndex;
             recordSearch.pageSize = pageSize;

@@ -191,7 +191,7 @@ namespace DorriRo.Dal
             {
                 string cmd = "ClearCache";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", DorriRo.Model.Sys.SysConsts.LoginServerIP, DorriRo.Model.Sys.SysConsts.LoginServerPort) + cmd;
-                string respose = PostJsonAndHeader(url,userId);
+                PostJsonAndHeader(url,userId);
             }
             catch (Exception ex)
             {
@@ -206,7 +206,7 @@ namespace DorriRo.Dal
                 string cmd = "ClearUserCache";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", DorriRo.Model.Sys.SysConsts.LoginServerIP, DorriRo.Model.Sys.SysConsts.LoginServerPort) + cmd;
                
-                string respose = PostJsonAndHeader(url, userId);
+                PostJsonAndHeader(url, userId);
                 Logger.Add("清除用户缓存");
             }
             catch (Exception ex)

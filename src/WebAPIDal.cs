@@ -42,9 +42,7 @@ namespace DorriRo.Dal
             ServerInfo serverInfo = DorriRo.DataCache.ServerInfoCache.GetServerInfo((ushort)PlatFormType.Web);
             string AccessTokenData = string.Empty;
             string url = string.Format("http://{0}:{1}/api-auth/oauth/token", serverInfo.IP, serverInfo.Port);
-            System.Net.WebRequest wr = WebRequest.Create(url);
-
-            HttpWebRequest request = wr as HttpWebRequest;
+            HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
             request.Method = "POST";
             request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("YOUR_CLIENT_ID:YOUR_CLIENT_SECRET")));
             string pwd = RSA.RSAPublicEncrypt(UserCache.User.User_Password, "");
@@ -85,9 +83,7 @@ namespace DorriRo.Dal
             ServerInfo serverInfo = DorriRo.DataCache.ServerInfoCache.GetServerInfo((ushort)PlatFormType.XSystem);
             string access_token = string.Empty;
             string url = string.Format("http://{0}:{1}/api/api-auth/oauth/token", serverInfo.IP, serverInfo.Port);
-            System.Net.WebRequest wr = WebRequest.Create(url);
-
-            HttpWebRequest request = wr as HttpWebRequest;
+            HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
             request.Method = "POST";
             request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("YOUR_WEB_CLIENT_ID:YOUR_WEB_CLIENT_SECRET")));
             request.ContentType = "multipart/form-data;boundary=" + _boundary;
@@ -148,9 +144,7 @@ namespace DorriRo.Dal
                 ServerInfo serverInfo = DorriRo.DataCache.ServerInfoCache.GetServerInfo((ushort)PlatFormType.XSystem);
                 var parmString = "phone_number=" + Uri.EscapeDataString(phone_number ?? string.Empty) + "&model_type=8&message_content=" + Uri.EscapeDataString(message_content);
                 string url = string.Format("http://{0}:{1}/api/sms/message/sendMessage?{2}", serverInfo.IP, serverInfo.Port, parmString);
-                System.Net.WebRequest wr = WebRequest.Create(url);
-
-                HttpWebRequest request = wr as HttpWebRequest;
+                HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
                 request.Method = "POST";
                 request.Headers.Add("access-token", UserCache.WebToken);
                 request.ContentType = "application/json";
@@ -296,7 +290,6 @@ namespace DorriRo.Dal
         public DorriRo.Model.SpeechRecognition.AnalyzeResult GetAnalyseResult(string msg)
         {
             string url = string.Format("http://{0}:{1}/analyse/analyseText", SysConsts.AnalyseServerIP, SysConsts.AnalyseServerPort);
-            Dictionary<string, string> headers = new Dictionary<string, string>();
             try
             {
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
@@ -373,12 +366,8 @@ namespace DorriRo.Dal
         //自然语言识别，使用WebApi的服务
         public string GetNLPResult(string srcWord)
         {
-            Dictionary<string, string> headers = new Dictionary<string, string>();
             try
             {
-                Dictionary<string, string> parameters = new Dictionary<string, string>();
-                parameters.Add("userId", DorriRo.DataCache.UserCache.User.User_ID);
-                parameters.Add("text", srcWord);
                 string url = DorriRo.Model.Sys.SysConsts.NLPServiceUrl + "?userId=" + Uri.EscapeDataString(DorriRo.DataCache.UserCache.User.User_ID ?? string.Empty) + "&text=" + Uri.EscapeDataString(srcWord ?? string.Empty);
 
                 string responseStr = PostMultiData(url, null);
