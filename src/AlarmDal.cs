@@ -73,7 +73,7 @@ namespace DorriRo.Dal
                 string address = "AddAlarmType";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(alarm);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 lstAlarmType = null;
                 return res;
             }
@@ -95,7 +95,7 @@ namespace DorriRo.Dal
                 string address = "DelAlarmType";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(alarm);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 lstAlarmType = null;
                 return res;
             }
@@ -166,7 +166,7 @@ namespace DorriRo.Dal
                 string address = "ModifyAlarmType";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(alarm);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 lstAlarmType = null;
                 return res;
             }
@@ -188,7 +188,7 @@ namespace DorriRo.Dal
                 string address = "AddAlarmAction";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(actionModel);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -209,7 +209,7 @@ namespace DorriRo.Dal
                 string address = "DelAlarmAction";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(actionModel);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -296,7 +296,7 @@ namespace DorriRo.Dal
                 string address = "ModifyAlarmAction";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(actionModel);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -367,7 +367,7 @@ namespace DorriRo.Dal
                 string address = "AddEquipmentInfo";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(info);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -388,7 +388,7 @@ namespace DorriRo.Dal
                 string address = "ModifyEquipmentInfo";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(info);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -409,7 +409,7 @@ namespace DorriRo.Dal
                 string address = "DelEquipmentInfo";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(info);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -473,7 +473,7 @@ namespace DorriRo.Dal
                 string address = "AddAlarmStrategy";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -494,7 +494,7 @@ namespace DorriRo.Dal
                 string address = "ModifyAlarmStrategy";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -515,7 +515,7 @@ namespace DorriRo.Dal
                 string address = "DelAlarmStrategy";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -536,7 +536,7 @@ namespace DorriRo.Dal
                 string address = "SetTemplateID";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -603,7 +603,7 @@ namespace DorriRo.Dal
                 string address = "AddAlarmScheme";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -624,7 +624,7 @@ namespace DorriRo.Dal
                 string address = "ModifyAlarmScheme";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -645,7 +645,7 @@ namespace DorriRo.Dal
                 string address = "DelAlarmScheme";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -687,7 +687,7 @@ namespace DorriRo.Dal
                 string address = "AddSubscribe";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                string s = PostJsonAndHeader(url, data).ToString();
+                string s = PostJsonAndHeader(url, data);
                 var res = s == "true";
                 return res;
             }
@@ -709,7 +709,7 @@ namespace DorriRo.Dal
                 string address = "DelSubscribe";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -838,7 +838,7 @@ namespace DorriRo.Dal
                 string address = "AddStepTemplate";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -859,7 +859,7 @@ namespace DorriRo.Dal
                 string address = "ModifyStepTemplate";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -880,7 +880,7 @@ namespace DorriRo.Dal
                 string address = "DelStepTemplate";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(model);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -922,7 +922,7 @@ namespace DorriRo.Dal
                 string address = "ExecuteAlarmItem";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(item);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -943,7 +943,7 @@ namespace DorriRo.Dal
                 string address = "AddServerInfo";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(info);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)
@@ -964,7 +964,7 @@ namespace DorriRo.Dal
                 string address = "DelServerInfo";
                 string url = ServiceUrl + address;
                 var data = JsonConvert.SerializeObject(info);
-                var res = PostJsonAndHeader(url, data).ToString() == "true";
+                var res = PostJsonAndHeader(url, data) == "true";
                 return res;
             }
             catch (Exception)

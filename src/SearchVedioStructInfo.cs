@@ -47,23 +47,23 @@ namespace DorriRo.Dal
                 DateTime localTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0));
                 Model.Record.FaceItemInfo faceItem = new Model.Record.FaceItemInfo()
                 {
-                    beginTime = (long)((TimeSpan)(DateTime.Now.AddHours(-1) - localTime)).TotalSeconds,
-                    endTime = (long)((TimeSpan)(DateTime.Now - localTime)).TotalSeconds,
+                    beginTime = (long)(DateTime.Now.AddHours(-1) - localTime).TotalSeconds,
+                    endTime = (long)(DateTime.Now - localTime).TotalSeconds,
                 };
                 Model.Record.HumanItemInfo HumanItem = new Model.Record.HumanItemInfo()
                 {
-                    beginTime = (long)((TimeSpan)(DateTime.Now.AddHours(-1) - localTime)).TotalSeconds,
-                    endTime = (long)((TimeSpan)(DateTime.Now - localTime)).TotalSeconds,
+                    beginTime = (long)(DateTime.Now.AddHours(-1) - localTime).TotalSeconds,
+                    endTime = (long)(DateTime.Now - localTime).TotalSeconds,
                 };
                 Model.Record.NonmotorItemInfo NonmotorItem = new Model.Record.NonmotorItemInfo()
                 {
-                    beginTime = (long)((TimeSpan)(DateTime.Now.AddHours(-1) - localTime)).TotalSeconds,
-                    endTime = (long)((TimeSpan)(DateTime.Now - localTime)).TotalSeconds,
+                    beginTime = (long)(DateTime.Now.AddHours(-1) - localTime).TotalSeconds,
+                    endTime = (long)(DateTime.Now - localTime).TotalSeconds,
                 };
                 Model.Record.VehicleItemInfo VehicleItem = new Model.Record.VehicleItemInfo()
                 {
-                    beginTime = (long)((TimeSpan)(DateTime.Now.AddHours(-1) - localTime)).TotalSeconds,
-                    endTime = (long)((TimeSpan)(DateTime.Now - localTime)).TotalSeconds,
+                    beginTime = (long)(DateTime.Now.AddHours(-1) - localTime).TotalSeconds,
+                    endTime = (long)(DateTime.Now - localTime).TotalSeconds,
                 };
                 string faceRecord = va.GetfaceListByPage(faceItem, 10, pageIndex);
                 Model.Record.FaceRecordInfo faceList = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.Record.FaceRecordInfo>(faceRecord);
@@ -118,7 +118,7 @@ namespace DorriRo.Dal
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Debug.WriteLine(ex.Message.ToString());
+                System.Diagnostics.Debug.WriteLine(ex.Message);
                 return null;
             }
         }
@@ -132,7 +132,7 @@ namespace DorriRo.Dal
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Debug.WriteLine(ex.Message.ToString());
+                System.Diagnostics.Debug.WriteLine(ex.Message);
                 return null;
             }
         }
@@ -146,7 +146,7 @@ namespace DorriRo.Dal
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Debug.WriteLine(ex.Message.ToString());
+                System.Diagnostics.Debug.WriteLine(ex.Message);
                 return null;
             }
         }
@@ -160,7 +160,7 @@ namespace DorriRo.Dal
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Debug.WriteLine(ex.Message.ToString());
+                System.Diagnostics.Debug.WriteLine(ex.Message);
                 return null;
             }
         }

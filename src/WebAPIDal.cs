@@ -160,7 +160,7 @@ namespace DorriRo.Dal
             }
             catch (Exception ex)
             {
-                Logger.Add(ex.Message.ToString());
+                Logger.Add(ex.Message);
                 responseStr = "发送消息异常";
             }
 
