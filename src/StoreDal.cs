@@ -46,8 +46,8 @@ namespace DorriRo.Dal
                     new JProperty("ServerIP", serverIP),
                     new JProperty("StartTime", startTime),
                     new JProperty("EndTime", endTime));
-                var respose = PostJsonAndHeader(url, param.ToString());
-                List<RecordLog> result = JsonConvert.DeserializeObject<List<RecordLog>>(respose);
+                var response = PostJsonAndHeader(url, param.ToString());
+                List<RecordLog> result = JsonConvert.DeserializeObject<List<RecordLog>>(response);
                 return result;
             }
             catch (Exception)

@@ -18,7 +18,7 @@ namespace DorriRo.Dal
             try
             {
                 string cmd = "GetVersion";
-                string url = string.Format(DonwloadUrl, serverIP, serverPort) + cmd;
+                string url = string.Format(DownloadUrl, serverIP, serverPort) + cmd;
                 return JsonConvert.DeserializeObject<UpdateFile>(PostJson(url, ""));
             }
             catch (Exception)
@@ -32,6 +32,6 @@ namespace DorriRo.Dal
         private String serverPort = IniFile.WebUpdateConfig.IniReadValue("UpdateServer", "ServerPort");
 
         //服务器URL
-        private string DonwloadUrl = "http://{0}:{1}/api/Update/";
+        private string DownloadUrl = "http://{0}:{1}/api/Update/";
     }
 }

@@ -100,8 +100,8 @@ namespace DorriRo.Dal
             {
                 string cmd = "GetAllUser";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", SysConsts.LoginServerIP, SysConsts.LoginServerPort) + cmd;
-                string respose = PostJsonAndHeader(url, "");
-                return JsonConvert.DeserializeObject<List<UserInfo>>(respose);
+                string response = PostJsonAndHeader(url, "");
+                return JsonConvert.DeserializeObject<List<UserInfo>>(response);
             }
             catch (Exception)
             {
@@ -114,8 +114,8 @@ namespace DorriRo.Dal
             {
                 string cmd = "GetAllOrg";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", SysConsts.LoginServerIP, SysConsts.LoginServerPort) + cmd;
-                string respose = PostJsonAndHeader(url, "");
-                return JsonConvert.DeserializeObject<List<OrganizationInfo>>(respose);
+                string response = PostJsonAndHeader(url, "");
+                return JsonConvert.DeserializeObject<List<OrganizationInfo>>(response);
             }
             catch (Exception)
             {
@@ -128,8 +128,8 @@ namespace DorriRo.Dal
             {
                 string cmd = "GetVUser";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", SysConsts.LoginServerIP, SysConsts.LoginServerPort) + cmd;
-                string respose = PostJsonAndHeader(url, "");
-                return JsonConvert.DeserializeObject<List<UserInfo>>(respose);
+                string response = PostJsonAndHeader(url, "");
+                return JsonConvert.DeserializeObject<List<UserInfo>>(response);
             }
             catch (Exception)
             {
@@ -142,8 +142,8 @@ namespace DorriRo.Dal
             {
                 string cmd = "GetVORG";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", SysConsts.LoginServerIP, SysConsts.LoginServerPort) + cmd;
-                string respose = PostJsonAndHeader(url, "");
-                return JsonConvert.DeserializeObject<List<OrganizationInfo>>(respose);
+                string response = PostJsonAndHeader(url, "");
+                return JsonConvert.DeserializeObject<List<OrganizationInfo>>(response);
             }
             catch (Exception)
             {
@@ -157,8 +157,8 @@ namespace DorriRo.Dal
                 string cmd = "GetPermission";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", SysConsts.LoginServerIP, SysConsts.LoginServerPort) + cmd;
                 var param = new JObject(new JProperty("UserID", UserID));
-                string respose = PostJsonAndHeader(url, param.ToString());
-                return JsonConvert.DeserializeObject<List<UserRight>>(respose);
+                string response = PostJsonAndHeader(url, param.ToString());
+                return JsonConvert.DeserializeObject<List<UserRight>>(response);
             }
             catch (Exception)
             {
@@ -176,8 +176,8 @@ namespace DorriRo.Dal
             {
                 string cmd = "GetServer";
                 string url = String.Format("http://{0}:{1}/api/Authenticate/", SysConsts.LoginServerIP, SysConsts.LoginServerPort) + cmd;
-                string respose = PostJsonAndHeader(url, "");
-                return JsonConvert.DeserializeObject<List<ServerInfo>>(respose);
+                string response = PostJsonAndHeader(url, "");
+                return JsonConvert.DeserializeObject<List<ServerInfo>>(response);
             }
             catch (Exception)
             {
