@@ -54,15 +54,15 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "List";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "List";
+                string url = ServiceUrl + cmd;
                 JObject jsonObj = new JObject();
                 jsonObj.Add("UserID", userId);
                 jsonObj.Add("Order", order);
 
-                string logInfo = PostJsonAndHeader(url, jsonObj.ToString());
+                string res = PostJsonAndHeader(url, jsonObj.ToString());
 
-                return logInfo;
+                return res;
             }
             catch (Exception e)
             {
@@ -80,8 +80,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetAllChanGroup";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetAllChanGroup";
+                string url = ServiceUrl + cmd;
                 JObject jsonObj = new JObject();
                 jsonObj.Add("UserID", "");
                 jsonObj.Add("Order", "");
@@ -107,8 +107,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChanGroup";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChanGroup";
+                string url = ServiceUrl + cmd;
                 JObject jsonObj = new JObject();
                 jsonObj.Add("UserID", userID);
                 jsonObj.Add("Order", order);
@@ -136,8 +136,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChannel";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChannel";
+                string url = ServiceUrl + cmd;
                 JObject jsonObj = new JObject();
                 jsonObj.Add("UserID", userId);
                 jsonObj.Add("GroupID", groupID);
@@ -164,8 +164,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChannelListNotOnLine";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChannelListNotOnLine";
+                string url = ServiceUrl + cmd;
                 string res = PostJsonAndHeader(url, null);
                 List<int> chanList = JsonConvert.DeserializeObject<List<int>>(res);
                 Dictionary<int, int> dictChan = new Dictionary<int, int>();
@@ -196,8 +196,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChannelUpdate";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChannelUpdate";
+                string url = ServiceUrl + cmd;
                 JObject jsonObj = new JObject();
                 jsonObj.Add("UserID", userId);
                 jsonObj.Add("GroupID", groupID);
@@ -224,11 +224,11 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetDvrToRTSP";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetDvrToRTSP";
+                string url = ServiceUrl + cmd;
 
-                List<DvrToRTSP> listAlarm = JsonConvert.DeserializeObject<List<DvrToRTSP>>(PostJsonAndHeader(url, ""));
-                return listAlarm;
+                List<DvrToRTSP> listDvr = JsonConvert.DeserializeObject<List<DvrToRTSP>>(PostJsonAndHeader(url, ""));
+                return listDvr;
             }
             catch (Exception e)
             {
@@ -247,8 +247,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChanToStore";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChanToStore";
+                string url = ServiceUrl + cmd;
 
                 List<ChanRecToStore> listChan = JsonConvert.DeserializeObject<List<ChanRecToStore>>(PostJsonAndHeader(url, ""));
                 return listChan;
@@ -266,8 +266,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetGroupTurn";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetGroupTurn";
+                string url = ServiceUrl + cmd;
 
                 JObject jsonObj = new JObject();
                 jsonObj.Add("UserID", UserID);
@@ -285,8 +285,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "AddGroupTurn";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "AddGroupTurn";
+                string url = ServiceUrl + cmd;
                 string sendObj = JsonConvert.SerializeObject(group);
                 int result = int.Parse(PostJsonAndHeader(url, sendObj));
                 return result;
@@ -301,8 +301,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "UpdateGroupTurn";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "UpdateGroupTurn";
+                string url = ServiceUrl + cmd;
                 string sendObj = JsonConvert.SerializeObject(group);
                 return int.Parse(PostJsonAndHeader(url, sendObj)) > 0 ? true : false;
             }
@@ -316,8 +316,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "UpdateGroupTurnUserList";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "UpdateGroupTurnUserList";
+                string url = ServiceUrl + cmd;
                 string sendObj = JsonConvert.SerializeObject(group);
                 return int.Parse(PostJsonAndHeader(url, sendObj)) > 0 ? true : false;
             }
@@ -331,8 +331,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "DelGroupTurn";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "DelGroupTurn";
+                string url = ServiceUrl + cmd;
                 int res = int.Parse(PostJsonAndHeader(url, groupTurnId.ToString()));
                 return res > 0 ? true : false;
             }
@@ -346,8 +346,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "AddChanGroup";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "AddChanGroup";
+                string url = ServiceUrl + cmd;
                 string sendObj = JsonConvert.SerializeObject(group);
                 int res = int.Parse(PostJsonAndHeader(url, sendObj));
                 if (res > 0)
@@ -369,8 +369,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "DelChanGroup";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "DelChanGroup";
+                string url = ServiceUrl + cmd;
                 int res = int.Parse(PostJsonAndHeader(url, groupTurnId.ToString()));
                 return res > 0 ? true : false;
             }
@@ -391,8 +391,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChannelInfoTalList";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChannelInfoTalList";
+                string url = ServiceUrl + cmd;
                 List<ChannelInfoTag> listChan = JsonConvert.DeserializeObject<List<ChannelInfoTag>>(PostJsonAndHeader(url, ""));
                 return listChan;
             }
@@ -410,8 +410,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetTab_NeighborhoodsList";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetTab_NeighborhoodsList";
+                string url = ServiceUrl + cmd;
                 List<Tab_Neighborhood> listChan = JsonConvert.DeserializeObject<List<Tab_Neighborhood>>(PostJsonAndHeader(url, ""));
                 return listChan;
             }
@@ -429,8 +429,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetHighBuildingsList";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetHighBuildingsList";
+                string url = ServiceUrl + cmd;
                 List<HighBuilding> listChan = JsonConvert.DeserializeObject<List<HighBuilding>>(PostJsonAndHeader(url, ""));
 
                 string content = string.Empty;
@@ -444,15 +444,15 @@ namespace DorriRo.Dal
                 }
                 if (!string.IsNullOrEmpty(content))
                 {
-                    List<LayerPoint> logs = JsonConvert.DeserializeObject<List<LayerPoint>>(content);
+                    List<LayerPoint> points = JsonConvert.DeserializeObject<List<LayerPoint>>(content);
                     for (int i = 0; i < listChan.Count; i++)
                     {
-                        for (int j = 0; j < logs.Count; j++)
+                        for (int j = 0; j < points.Count; j++)
                         {
-                            if (listChan[i].ID.ToString() == logs[j].pointId && !(listChan[i].ChanId > 0))
+                            if (listChan[i].ID.ToString() == points[j].pointId && !(listChan[i].ChanId > 0))
                             {
-                                listChan[i].ChanId = int.Parse(logs[j].chanId);
-                                logs.Remove(logs[j]);
+                                listChan[i].ChanId = int.Parse(points[j].chanId);
+                                points.Remove(points[j]);
                                 break;
                             }
                         }
@@ -474,8 +474,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChannelInfoTagDictsList";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChannelInfoTagDictsList";
+                string url = ServiceUrl + cmd;
                 List<ChannelInfoTagDict> listChan = JsonConvert.DeserializeObject<List<ChannelInfoTagDict>>(PostJsonAndHeader(url, ""));
                 return listChan;
             }
@@ -509,8 +509,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetChannelMarkersByChanID";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetChannelMarkersByChanID";
+                string url = ServiceUrl + cmd;
 
                 List<ChannelMarker> cmrList = JsonConvert.DeserializeObject<List<ChannelMarker>>(PostJsonAndHeader(url, id.ToString()));
                 return cmrList;
@@ -534,10 +534,10 @@ namespace DorriRo.Dal
                 marker.CreateUser = SysConsts.userName;
                 marker.CreatedTime = DateTime.Now;
 
-                string serviceUrl = "AddMarker";
-                string url = ServiceUrl + serviceUrl;
-                string name = JsonConvert.SerializeObject(marker);
-                int flag = int.Parse(PostJsonAndHeader(url, name));
+                string cmd = "AddMarker";
+                string url = ServiceUrl + cmd;
+                string json = JsonConvert.SerializeObject(marker);
+                int flag = int.Parse(PostJsonAndHeader(url, json));
                 return flag;
             }
             catch (Exception ex)
@@ -562,10 +562,10 @@ namespace DorriRo.Dal
                     marker.CreateUser = cmRedis.CreateUser;
                     marker.CreatedTime = cmRedis.CreatedTime;
                 }
-                string serviceUrl = "UpdateMarker";
-                string url = ServiceUrl + serviceUrl;
-                string name = JsonConvert.SerializeObject(marker);
-                int flag = int.Parse(PostJsonAndHeader(url, name));
+                string cmd = "UpdateMarker";
+                string url = ServiceUrl + cmd;
+                string json = JsonConvert.SerializeObject(marker);
+                int flag = int.Parse(PostJsonAndHeader(url, json));
                 return flag;
             }
             catch (Exception ex)
@@ -585,8 +585,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "DelMarker";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "DelMarker";
+                string url = ServiceUrl + cmd;
                 int flag = int.Parse(PostJsonAndHeader(url, markerId.ToString()));
                 return flag;
             }
@@ -606,8 +606,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "SearchMarker";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "SearchMarker";
+                string url = ServiceUrl + cmd;
                 string json = JsonConvert.SerializeObject(searchtext);
                 List<ChannelMarker> cmrs = JsonConvert.DeserializeObject<List<ChannelMarker>>(PostJsonAndHeader(url, json));
                 return cmrs;
@@ -631,8 +631,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetPresetInfo";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetPresetInfo";
+                string url = ServiceUrl + cmd;
 
                 List<PresetInfo> infos = JsonConvert.DeserializeObject<List<PresetInfo>>(PostJsonAndHeader(url, id));
                 return infos;
@@ -653,8 +653,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "UpdatePresetInfo";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "UpdatePresetInfo";
+                string url = ServiceUrl + cmd;
 
                 PresetInfo item = JsonConvert.DeserializeObject<PresetInfo>(PostJsonAndHeader(url, JsonConvert.SerializeObject(presetInfo)));
                 return item;
@@ -675,8 +675,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "DeletePresetInfo";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "DeletePresetInfo";
+                string url = ServiceUrl + cmd;
                 string idListJson = JsonConvert.SerializeObject(idList);
 
                 bool result = JsonConvert.DeserializeObject<bool>(PostJsonAndHeader(url, idListJson));
@@ -698,8 +698,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "InsertPresetInfo";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "InsertPresetInfo";
+                string url = ServiceUrl + cmd;
                 string json = JsonConvert.SerializeObject(presetInfos);
 
                 List<PresetInfo> result = JsonConvert.DeserializeObject<List<PresetInfo>>(PostJsonAndHeader(url, json));
@@ -718,8 +718,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "GetGunBallMapping";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "GetGunBallMapping";
+                string url = ServiceUrl + cmd;
 
                 List<GunBallCameraMapping> infos = JsonConvert.DeserializeObject<List<GunBallCameraMapping>>(PostJsonAndHeader(url, ""));
                 return infos;
@@ -738,8 +738,8 @@ namespace DorriRo.Dal
         {
             try
             {
-                string serviceUrl = "CacheUserDataInRedis";
-                string url = ServiceUrl + serviceUrl;
+                string cmd = "CacheUserDataInRedis";
+                string url = ServiceUrl + cmd;
                 JObject jsonObj = new JObject();
                 jsonObj.Add("UserID", userId);
                 jsonObj.Add("Order", order);

@@ -18,15 +18,15 @@ namespace DorriRo.Dal
         private string _ip = "10.200.152.73";
         private int _port = 8181;
         private static string _boundary = "----WebKitFormBoundary7MA4YWxkTrZu0gW";
-        private string _fileName = @"Content-Disposition:form-data;name=""{0}""";
+        private string _contentDisposition = @"Content-Disposition:form-data;name=""{0}""";
         private System.Text.Encoding UrlEncoding = System.Text.Encoding.UTF8;
         private string _searchUrl = "http://{0}:{1}/structured/digital/search/";
 
         public SearchVedioStructInfo()
         {
-            Model.Dal.ServerInfo srf = ServerInfoCache.GetServerInfo(Model.Sys.DeviceTypeService.识别服务);
-            _ip = srf.IP;
-            _port = srf.Port;
+            Model.Dal.ServerInfo serverInfo = ServerInfoCache.GetServerInfo(Model.Sys.DeviceTypeService.识别服务);
+            _ip = serverInfo.IP;
+            _port = serverInfo.Port;
         }
         public static SearchVedioStructInfo CreateInster()
         {
@@ -37,7 +37,7 @@ namespace DorriRo.Dal
         }
         static void Main()
         {
-            SearchVedioStructInfo va = new SearchVedioStructInfo();
+            SearchVedioStructInfo searchInfo = new SearchVedioStructInfo();
             int pageIndex = 0;
             while (true)
             {
@@ -65,13 +65,13 @@ namespace DorriRo.Dal
                     beginTime = (long)(DateTime.Now.AddHours(-1) - localTime).TotalSeconds,
                     endTime = (long)(DateTime.Now - localTime).TotalSeconds,
                 };
-                string faceRecord = va.GetfaceListByPage(faceItem, 10, pageIndex);
+                string faceRecord = searchInfo.GetfaceListByPage(faceItem, 10, pageIndex);
                 Model.Record.FaceRecordInfo faceList = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.Record.FaceRecordInfo>(faceRecord);
-                string humanRecord = va.GethumanListByPage(HumanItem, 10, pageIndex);
+                string humanRecord = searchInfo.GethumanListByPage(HumanItem, 10, pageIndex);
                 Model.Record.HumanRecordInfo humanList = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.Record.HumanRecordInfo>(humanRecord);
-                string nonmotorRecord = va.GetnonmotorListByPage(NonmotorItem, 10, pageIndex);
+                string nonmotorRecord = searchInfo.GetnonmotorListByPage(NonmotorItem, 10, pageIndex);
                 Model.Record.NonmotorRecordInfo NonmotorList = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.Record.NonmotorRecordInfo>(nonmotorRecord);
-                string VehicleRecord = va.GetvehicleListByPage(VehicleItem, 10, pageIndex);
+                string VehicleRecord = searchInfo.GetvehicleListByPage(VehicleItem, 10, pageIndex);
                 Model.Record.VehicleRecordInfo VehicleList = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.Record.VehicleRecordInfo>(VehicleRecord);
                 Console.ReadKey();
             }
@@ -141,8 +141,8 @@ namespace DorriRo.Dal
             try
             {
                 string Record = GetnonmotorListByPage(data, pageSize, PageIndex);
-                Model.Record.NonmotorRecordInfo checkList = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.Record.NonmotorRecordInfo>(Record);
-                return checkList;
+                Model.Record.NonmotorRecordInfo nonmotorList = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.Record.NonmotorRecordInfo>(Record);
+                return nonmotorList;
             }
             catch (Exception ex)
             {

@@ -77,7 +77,7 @@ namespace DorriRo.Dal
         }
 
         private string _boundary = "----WebKitFormBoundary7MA4YWxkTrZu0gW";
-        private string _fileName = "Content-Disposition:form-data;name=\"{0}\"";
+        private string _contentDisposition = "Content-Disposition:form-data;name=\"{0}\"";
         public string GetToken(string userName, string password)
         {
             ServerInfo serverInfo = DorriRo.DataCache.ServerInfoCache.GetServerInfo((ushort)PlatFormType.XSystem);
@@ -90,11 +90,11 @@ namespace DorriRo.Dal
 
             var inputStr = "";
             inputStr += string.Concat("--", _boundary, "\r\n");
-            inputStr += string.Format(_fileName, "grant_type") + "\r\n\r\npassword";
+            inputStr += string.Format(_contentDisposition, "grant_type") + "\r\n\r\npassword";
             inputStr += string.Concat("\r\n--", _boundary, "\r\n");
-            inputStr += string.Format(_fileName, "username") + "\r\n\r\n" + userName;
+            inputStr += string.Format(_contentDisposition, "username") + "\r\n\r\n" + userName;
             inputStr += string.Concat("\r\n--", _boundary, "\r\n");
-            inputStr += string.Format(_fileName, "password") + "\r\n\r\n" + password;
+            inputStr += string.Format(_contentDisposition, "password") + "\r\n\r\n" + password;
             inputStr += string.Concat("\r\n--", _boundary, "--");
             byte[] postData = System.Text.Encoding.Default.GetBytes(inputStr);
             using (Stream reqStream = request.GetRequestStream())
